@@ -35,7 +35,7 @@ namespace BelveNia
         decimal SplitSize;
         string SizeUnit;
         TLLInterface tlli = new TLLInterface();
-        char[] ic = { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        internal static char[] ic = { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
         /// <summary>
         /// Characters trimmed from the end of tree node text so a trailing item count is dropped,
         /// turning "Inbox (12)" into "Inbox". Every trailing digit, parenthesis and space goes,
@@ -72,8 +72,10 @@ namespace BelveNia
         private void ExportProgress_Load(object sender, EventArgs e)
         {
             // The export runs on its own thread so the dialog keeps painting. Every control access
-            // from that thread goes through Invoke.
+            // from that thread goes through Invoke. It is a background thread, so an Invoke left
+            // waiting once the dialog's message loop has ended does not keep the program running.
             ExportingThread = new Thread(new ThreadStart(StartExportingThread));
+            ExportingThread.IsBackground = true;
             ExportingThread.Start();
         }
 
@@ -694,41 +696,7 @@ namespace BelveNia
                                 this.labelProgress.Text = "[ Exporting : " + folderInfo.DisplayName + " / " + subject + " ]";
                             });
 
-                            // "s" is the sortable pattern and always begins with yyyy-MM-dd
-                            // whatever the culture, so its first 10 characters are the date. "d"
-                            // is the culture's short date. After '/' becomes '-', its order
-                            // follows the culture, not the DD-MM-YYYY order in the convention
-                            // name. The outer Replace turns any colon left in the date into '-'.
-                            switch (NammingConvention)
-                            {
-                                case "Subject":
-                                    SaveAs(customMsg, a + "/" + subject, format);
-                                    break;
-                                case "Subject+Date(YYYY-MM-DD)":
-                                    SaveAs(customMsg, a + "/" + (subject + " (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-"), format);
-                                    break;
-                                case "Subject+Date(DD-MM-YYYY)":
-                                    SaveAs(customMsg, a + "/" + (subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), format);
-                                    break;
-                                case "Date(YYYY-MM-DD)+Subject":
-                                    SaveAs(customMsg, a + "/" + (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + subject).Replace(":", "-"), format);
-                                    break;
-                                case "From+Subject+Date(DD-MM-YYYY)":
-                                    SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), format);
-                                    break;
-                                case "From+Subject+Date(YYYY-MM-DD)":
-                                    SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-"), format);
-                                    break;
-                                case "Date(DD-MM-YYYY)+From+Subject":
-                                    SaveAs(customMsg, a + "/" + (" (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ") " + sender + "-" + subject).Replace(":", "-"), format);
-                                    break;
-                                case "Date(YYYY-MM-DD)+From+Subject":
-                                    SaveAs(customMsg, a + "/" + (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + subject).Replace(":", "-"), format);
-                                    break;
-                                default:
-                                    SaveAs(customMsg, a + "/" + (subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), format);
-                                    break;
-                            }
+                            SaveAs(customMsg, a + "/" + MessageFileName(msg, subject, sender, NammingConvention), format);
 
                             this.Invoke((MethodInvoker)delegate
                             {
@@ -763,6 +731,39 @@ namespace BelveNia
                 {
                     ExtractFolder(inFolder, format, a);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The name, without extension, that the naming convention gives a message file. The
+        /// caller cleans subject and sender. "s" is the sortable pattern and always begins with
+        /// yyyy-MM-dd whatever the culture, so its first 10 characters are the date. "d" is the
+        /// culture's short date. After '/' becomes '-', its order follows the culture, not the
+        /// DD-MM-YYYY order in the convention name. The outer Replace turns any colon left in the
+        /// date into '-'.
+        /// </summary>
+        internal static string MessageFileName(MapiMessage msg, string subject, string sender, string nammingConvention)
+        {
+            switch (nammingConvention)
+            {
+                case "Subject":
+                    return subject;
+                case "Subject+Date(YYYY-MM-DD)":
+                    return (subject + " (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-");
+                case "Subject+Date(DD-MM-YYYY)":
+                    return (subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-");
+                case "Date(YYYY-MM-DD)+Subject":
+                    return (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + subject).Replace(":", "-");
+                case "From+Subject+Date(DD-MM-YYYY)":
+                    return (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-");
+                case "From+Subject+Date(YYYY-MM-DD)":
+                    return (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-");
+                case "Date(DD-MM-YYYY)+From+Subject":
+                    return (" (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ") " + sender + "-" + subject).Replace(":", "-");
+                case "Date(YYYY-MM-DD)+From+Subject":
+                    return (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + subject).Replace(":", "-");
+                default:
+                    return (subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-");
             }
         }
 
@@ -1007,7 +1008,7 @@ namespace BelveNia
         /// "default" from ExtractDefault, writes .msg. A taken name gets a number instead of being
         /// replaced.
         /// </summary>
-        private void SaveAs(MailMessage Msg, string path, string format)
+        internal static void SaveAs(MailMessage Msg, string path, string format)
         {
             switch (format)
             {
@@ -1040,13 +1041,13 @@ namespace BelveNia
         /// catch skips it. Nothing is numbered here, so contacts with the same display name map to
         /// the same path, and a contact without a display name maps to ".vcf".
         /// </summary>
-        private void SaveContacts(MapiMessage message, string path)
+        internal static void SaveContacts(MapiMessage message, string path)
         {
             MapiContact contact = (MapiContact)message.ToMapiMessageItem();
             contact.Save(path + ToFileName(contact.NameInfo.DisplayName) + ".vcf", ContactSaveFormat.VCard);
         }
 
-        private void SaveCalendars(MapiMessage message, string path)
+        internal static void SaveCalendars(MapiMessage message, string path)
         {
             // The same cast rule as SaveContacts applies, for appointments. The subject is cleaned
             // like a message subject, and repeated subjects get numbered.
@@ -1654,7 +1655,7 @@ namespace BelveNia
         {
         }
 
-        private string ToFileName(string name)
+        internal static string ToFileName(string name)
         {
             if (string.IsNullOrEmpty(name))
                 return name;
@@ -1670,7 +1671,7 @@ namespace BelveNia
             return name;
         }
 
-        private string AppendFileNumberIfExists(string file, string ext)
+        internal static string AppendFileNumberIfExists(string file, string ext)
         {
             if (File.Exists(file))
             {
