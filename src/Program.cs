@@ -17,7 +17,7 @@ namespace BelveNia
         /// size with its unit, such as 500MB or 2GB; the FOLDERs named are checked, all when none.
         /// </summary>
         [STAThread]
-        static void Main(string[] args)
+        internal static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             PersonalStorage storage = PersonalStorage.FromFile(args[0]);

@@ -1,0 +1,64 @@
+using System.IO;
+using System.Linq;
+using Aspose.Email.Outlook;
+using Aspose.Email.Outlook.Pst;
+using Xunit;
+
+namespace BelveNia.Tests
+{
+    /// <summary>The rules that the exports rest on.</summary>
+    public class RuleTests
+    {
+        [Fact]
+        public void NamingConventionsComposeSubjectSenderAndDate()
+        {
+            MapiMessage msg = PersonalStorage.FromFile(Storage.Write("<Folder DisplayName='Inbox'>" + Storage.Note("Hi") + "</Folder>")).RootFolder.GetSubFolder("Inbox").GetContents()[0];
+            string d = msg.DeliveryTime.ToString("d").Replace('/', '-');
+            string[] conventions =
+            {
+                "Subject", "Subject+Date(YYYY-MM-DD)", "Subject+Date(DD-MM-YYYY)", "Date(YYYY-MM-DD)+Subject", "From+Subject+Date(DD-MM-YYYY)",
+                "From+Subject+Date(YYYY-MM-DD)", "Date(DD-MM-YYYY)+From+Subject", "Date(YYYY-MM-DD)+From+Subject", "typed freely",
+            };
+
+            Assert.Equal(new[]
+            {
+                "Hi", "Hi (2026-03-02)", "Hi (" + d + ")", " (2026-03-02) Hi", "a@b-Hi (" + d + ")",
+                "a@b-Hi (2026-03-02)", " (" + d + ") a@b-Hi", " (2026-03-02) a@bHi", "Hi (" + d + ")",
+            }, conventions.Select(c => ExportProgress.MessageFileName(msg, "Hi", "a@b", c)));
+        }
+
+        [Fact]
+        public void FileNamesLoseWhatAPathCannotHold()
+        {
+            Assert.Equal("a-b", ExportProgress.ToFileName("a/b"));
+            Assert.Equal("--", ExportProgress.ToFileName(".."));
+            Assert.Null(ExportProgress.ToFileName(null));
+        }
+
+        [Fact]
+        public void TakenNamesGetTheNextNumber()
+        {
+            string dir = Path.GetDirectoryName(Storage.Write(""));
+            string report = Path.Combine(dir, "Report.msg");
+            Assert.Equal(report, ExportProgress.AppendFileNumberIfExists(report, ".msg"));
+
+            File.WriteAllText(report, "");
+            Assert.Equal(Path.Combine(dir, "Report (1).msg"), ExportProgress.AppendFileNumberIfExists(report, ".msg"));
+
+            File.WriteAllText(Path.Combine(dir, "Report (1).msg"), "");
+            Assert.Equal(Path.Combine(dir, "Report (2).msg"), ExportProgress.AppendFileNumberIfExists(report, ".msg"));
+            Assert.Equal(Path.Combine(dir, "Report (2).msg"), ExportProgress.AppendFileNumberIfExists(Path.Combine(dir, "Report (1).msg"), ".msg"));
+        }
+
+        [Fact]
+        public void TreeNodeTextLosesItsCountButKeepsTheNamesParenthesis()
+        {
+            string file = Storage.Write("<Folder DisplayName='Archive (old)'>" + Storage.Note("Old") + "</Folder><Folder DisplayName='Inbox'>" + Storage.Note("A") + Storage.Note("B") + "</Folder>");
+            string dest = Storage.Run(file, "all", "pst");
+
+            FolderInfo root = PersonalStorage.FromFile(Directory.GetFiles(dest, "*.pst").Single()).RootFolder;
+            Assert.Equal(1, root.GetSubFolder("Archive (old)").ContentCount);
+            Assert.Equal(2, root.GetSubFolder("Inbox").ContentCount);
+        }
+    }
+}
