@@ -31,7 +31,7 @@ namespace Aspose.Email.Formats.Mbox
 
         internal override void WriteMessage(MailMessage message)
         {
-            MimeKit.MimeMessage mime = message.ToMime(new MimeKit.TextPart("plain") { Text = message.Body });
+            MimeKit.MimeMessage mime = message.ToMime();
             string sender = mime.From.Mailboxes.Select(m => m.Address).FirstOrDefault() ?? "MAILER-DAEMON";
             DateTime date = mime.Date.UtcDateTime;
             StringBuilder text = new StringBuilder(string.Format(CultureInfo.InvariantCulture, "From {0} {1:ddd MMM} {2,2} {1:HH:mm:ss yyyy}\n", sender, date, date.Day));

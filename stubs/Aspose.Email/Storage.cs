@@ -180,9 +180,9 @@ namespace Aspose.Email.Outlook.Pst
             storage?.Save();
         }
 
-        public List<MapiMessage> GetContents() => EnumerateMapiMessages().ToList();
+        public List<MapiMessage> GetContents() => element.Elements("Message").Select(MapiMessage.FromXml).ToList();
 
-        public IEnumerable<MapiMessage> EnumerateMapiMessages() => element.Elements("Message").Select(MapiMessage.FromXml).ToList();
+        public IEnumerable<MapiMessage> EnumerateMapiMessages() => GetContents();
     }
 
     public static class MailboxConverter
