@@ -22,11 +22,11 @@ namespace BelveNia
             Application.EnableVisualStyles();
             PersonalStorage storage = PersonalStorage.FromFile(args[0]);
             string[] checkedFolders = args.Skip(6).ToArray();
-            List<MapiMessage> messages = new List<MapiMessage>();
+            List<FolderInfo> checkedFolderInfos = new List<FolderInfo>();
             TreeView tree = new TreeView { CheckBoxes = true };
             TreeNode root = tree.Nodes.Add(Path.GetFileName(args[0]));
             root.Tag = storage.RootFolder.EntryIdString;
-            AddFolders(root, storage.RootFolder, checkedFolders, messages);
+            AddFolders(root, storage.RootFolder, checkedFolders, checkedFolderInfos);
 
             // Demo mode is judged as ExportSelected.btnExport_Click judges the licence.
             TLLInterface tlli = new TLLInterface();
@@ -39,13 +39,16 @@ namespace BelveNia
             decimal splitsize = splitoption ? decimal.Parse(args[5].Substring(0, args[5].Length - sizeunit.Length), CultureInfo.InvariantCulture) : 0;
 
             if (args[2] == "messages")
-                new ExportSelected(messages).ShowDialog();
+                new ExportSelected(checkedFolderInfos.SelectMany(f => f.EnumerateMapiMessages()).ToList()).ShowDialog();
             else
                 new ExportProgress(storage, tree, args[0], args[4], args[1], args[2], args[3], splitoption, splitsize, sizeunit, demo).ShowDialog();
         }
 
-        /// <summary>One node a folder, "DisplayName (ContentCount)", its Tag the folder's EntryIdString.</summary>
-        static void AddFolders(TreeNode parent, FolderInfo folder, string[] checkedFolders, List<MapiMessage> messages)
+        /// <summary>
+        /// One node a folder, "DisplayName (ContentCount)", its Tag the folder's EntryIdString; the
+        /// checked folders are added to checkedFolderInfos.
+        /// </summary>
+        static void AddFolders(TreeNode parent, FolderInfo folder, string[] checkedFolders, List<FolderInfo> checkedFolderInfos)
         {
             foreach (FolderInfo inFolder in folder.GetSubFolders())
             {
@@ -53,8 +56,8 @@ namespace BelveNia
                 node.Tag = inFolder.EntryIdString;
                 node.Checked = checkedFolders.Length == 0 || checkedFolders.Contains(inFolder.DisplayName);
                 if (node.Checked)
-                    messages.AddRange(inFolder.EnumerateMapiMessages());
-                AddFolders(node, inFolder, checkedFolders, messages);
+                    checkedFolderInfos.Add(inFolder);
+                AddFolders(node, inFolder, checkedFolders, checkedFolderInfos);
             }
         }
     }
