@@ -37,11 +37,10 @@ namespace BelveNia
         TLLInterface tlli = new TLLInterface();
         internal static char[] ic = { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
         /// <summary>
-        /// Characters trimmed from the end of tree node text so a trailing item count is dropped,
-        /// turning "Inbox (12)" into "Inbox". Every trailing digit, parenthesis and space goes,
-        /// including any that are part of the folder name itself.
+        /// The item count at the end of tree node text, so that "Inbox (12)" becomes "Inbox" and
+        /// "Archive (old) (3)" becomes "Archive (old)". A text without a count stays as it is.
         /// </summary>
-        char[] c = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
+        Regex itemCount = new Regex(@" \([0-9]+\)$");
 
         private ProgressBar ProgressExport;
         private Button btnAbort;
@@ -1143,7 +1142,7 @@ namespace BelveNia
                 // folder under an unchecked one is therefore still exported.
                 if (Node.Checked == true)
                 {
-                    folderName = Node.Text.TrimEnd(c);
+                    folderName = itemCount.Replace(Node.Text, "");
                     folderId = Node.Tag.ToString();
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1245,19 +1244,7 @@ namespace BelveNia
             try
             {
                 int count = 0;
-                // TrimEnd(c) also removes a closing parenthesis that belongs to the name, so one
-                // ")" is put back when an opening one is left. "Archive (old) (3)" trims to
-                // "Archive (old" and becomes "Archive (old)". "Inbox (12)" trims to "Inbox" and
-                // stays as is.
-                if (Node.Text.TrimEnd(c).Contains("("))
-                {
-                    folderName = Node.Text.TrimEnd(c) + ")";
-                }
-                else
-                {
-                    folderName = Node.Text.TrimEnd(c);
-
-                }
+                folderName = itemCount.Replace(Node.Text, "");
                 folderId = Node.Tag.ToString();
                 this.Invoke((MethodInvoker)delegate
                 {
@@ -1345,15 +1332,7 @@ namespace BelveNia
                 try
                 {
                     int count = 0;
-                    if (Node.Text.TrimEnd(c).Contains("("))
-                    {
-                        folderName = Node.Text.TrimEnd(c) + ")";
-                    }
-                    else
-                    {
-                        folderName = Node.Text.TrimEnd(c);
-
-                    }
+                    folderName = itemCount.Replace(Node.Text, "");
                     folderId = Node.Tag.ToString();
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1430,7 +1409,8 @@ namespace BelveNia
 
         /// <summary>
         /// Each checked node is handed to ExtractFolder, which makes the folder's directory under
-        /// path and walks that folder's own subfolders.
+        /// path and walks that folder's own subfolders, so only an unchecked node's children are
+        /// walked here.
         /// </summary>
         private void ExportMsg(TreeNode Node, string path)
         {
@@ -1440,7 +1420,7 @@ namespace BelveNia
                 {
                     // folderName and folderId are fields because SearchFolder reads them, so they
                     // must be set before each SearchFolder call.
-                    folderName = node.Text.TrimEnd(c);
+                    folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
                     string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
@@ -1457,7 +1437,7 @@ namespace BelveNia
 
                     this.ExtractFolder(Folder, "msg", path);
                 }
-                if (node.Nodes.Count > 0)
+                else if (node.Nodes.Count > 0)
                 {
                     ExportMsg(node, path);
                 }
@@ -1471,7 +1451,7 @@ namespace BelveNia
             {
                 if (node.Checked == true)
                 {
-                    folderName = node.Text.TrimEnd(c);
+                    folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
                     string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
@@ -1488,7 +1468,7 @@ namespace BelveNia
 
                     this.ExtractFolder(Folder, "eml", path);
                 }
-                if (node.Nodes.Count > 0)
+                else if (node.Nodes.Count > 0)
                 {
                     ExportEml(node, path);
                 }
@@ -1507,7 +1487,7 @@ namespace BelveNia
             {
                 if (node.Checked == true)
                 {
-                    folderName = node.Text.TrimEnd(c);
+                    folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1578,7 +1558,7 @@ namespace BelveNia
             {
                 if (node.Checked == true)
                 {
-                    folderName = node.Text.TrimEnd(c);
+                    folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
                     string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
@@ -1595,7 +1575,7 @@ namespace BelveNia
 
                     this.ExtractFolder(Folder, "mhtml", path);
                 }
-                if (node.Nodes.Count > 0)
+                else if (node.Nodes.Count > 0)
                 {
                     ExportMhtml(node, path);
                 }
@@ -1609,7 +1589,7 @@ namespace BelveNia
             {
                 if (node.Checked == true)
                 {
-                    folderName = node.Text.TrimEnd(c);
+                    folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
                     string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
@@ -1626,7 +1606,7 @@ namespace BelveNia
 
                     this.ExtractDefault(Folder, "default", path);
                 }
-                if (node.Nodes.Count > 0)
+                else if (node.Nodes.Count > 0)
                 {
                     ExportDefault(node, path);
                 }

@@ -53,12 +53,16 @@ namespace BelveNia.Tests
         [Fact]
         public void TreeNodeTextLosesItsCountButKeepsTheNamesParenthesis()
         {
-            string file = Storage.Write("<Folder DisplayName='Archive (old)'>" + Storage.Note("Old") + "</Folder><Folder DisplayName='Inbox'>" + Storage.Note("A") + Storage.Note("B") + "</Folder>");
-            string dest = Storage.Run(file, "all", "pst");
+            string file = Storage.Write("<Folder DisplayName='Inbox'>" + Storage.Note("A") + Storage.Note("B") + "</Folder><Folder DisplayName='Archive (old)'>" + Storage.Note("Old")
+                + "</Folder><Folder DisplayName='Projects 2025'>" + Storage.Note("P") + "<Folder DisplayName='Q1'>" + Storage.Note("Q") + "</Folder></Folder>");
 
+            Assert.Equal(new[] { "mail/Archive (old)/Old.msg", "mail/Inbox/A.msg", "mail/Inbox/B.msg", "mail/Projects 2025/P.msg", "mail/Projects 2025/Q1/Q.msg" },
+                Storage.Files(Storage.Run(file, "selected", "msg")));
+
+            string dest = Storage.Run(file, "all", "pst");
             FolderInfo root = PersonalStorage.FromFile(Directory.GetFiles(dest, "*.pst").Single()).RootFolder;
-            Assert.Equal(1, root.GetSubFolder("Archive (old)").ContentCount);
-            Assert.Equal(2, root.GetSubFolder("Inbox").ContentCount);
+            Assert.Equal(new[] { "Deleted Items 0", "Inbox 2", "Archive (old) 1", "Projects 2025 1" }, root.GetSubFolders().Select(f => f.DisplayName + " " + f.ContentCount));
+            Assert.Equal(1, root.GetSubFolder("Projects 2025").GetSubFolder("Q1").ContentCount);
         }
     }
 }
