@@ -8,6 +8,7 @@ using System.Threading;
 using System.Text.RegularExpressions;
 using Aspose.Email;
 using System.IO;
+using System.Globalization;
 
 namespace BelveNia
 {
@@ -444,9 +445,8 @@ namespace BelveNia
             }
             else
             {
-                // TrimEnd removes any trailing run of '.', 'o', 's', 't', 'S' and 'T' rather than
-                // a fixed suffix, so "mail.ost" becomes "mail".
-                PST.SaveAs(DestinationPath + "/" + Path.GetFileName(OstFilePath).TrimEnd('.', 'o', 's', 't', 'S', 'T') + ".pst", Aspose.Email.Outlook.Pst.FileFormat.Pst);
+                // The copy is named after the source file, so "mail.ost" becomes "mail.pst".
+                PST.SaveAs(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + ".pst", Aspose.Email.Outlook.Pst.FileFormat.Pst);
             }
 
             // Invoke throws once the form's handle is gone, and the try keeps that exception from
@@ -736,10 +736,10 @@ namespace BelveNia
         /// <summary>
         /// The name, without extension, that the naming convention gives a message file. The
         /// caller cleans subject and sender. "s" is the sortable pattern and always begins with
-        /// yyyy-MM-dd whatever the culture, so its first 10 characters are the date. "d" is the
-        /// culture's short date. After '/' becomes '-', its order follows the culture, not the
-        /// DD-MM-YYYY order in the convention name. The outer Replace turns any colon left in the
-        /// date into '-'.
+        /// yyyy-MM-dd whatever the culture, so its first 10 characters are the date. The DD-MM-YYYY
+        /// conventions give day, month and year whatever the culture. The default case uses "d",
+        /// the culture's short date, with '/' turned into '-'. The outer Replace turns any colon
+        /// left in the date into '-'.
         /// </summary>
         internal static string MessageFileName(MapiMessage msg, string subject, string sender, string nammingConvention)
         {
@@ -750,17 +750,17 @@ namespace BelveNia
                 case "Subject+Date(YYYY-MM-DD)":
                     return (subject + " (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-");
                 case "Subject+Date(DD-MM-YYYY)":
-                    return (subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-");
+                    return (subject + " (" + msg.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ")").Replace(":", "-");
                 case "Date(YYYY-MM-DD)+Subject":
                     return (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + subject).Replace(":", "-");
                 case "From+Subject+Date(DD-MM-YYYY)":
-                    return (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-");
+                    return (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ")").Replace(":", "-");
                 case "From+Subject+Date(YYYY-MM-DD)":
                     return (sender + "-" + subject + " (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-");
                 case "Date(DD-MM-YYYY)+From+Subject":
-                    return (" (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ") " + sender + "-" + subject).Replace(":", "-");
+                    return (" (" + msg.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ") " + sender + "-" + subject).Replace(":", "-");
                 case "Date(YYYY-MM-DD)+From+Subject":
-                    return (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + subject).Replace(":", "-");
+                    return (" (" + msg.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + "-" + subject).Replace(":", "-");
                 default:
                     return (subject + " (" + msg.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-");
             }
@@ -947,22 +947,22 @@ namespace BelveNia
                                         SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", " "), format);
                                         break;
                                     case "Subject+Date(DD-MM-YYYY)":
-                                        SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", " "), format);
+                                        SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ")").Replace(":", " "), format);
                                         break;
                                     case "Date(YYYY-MM-DD)+Subject":
                                         SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + subject).Replace(":", " "), format);
                                         break;
                                     case "From+Subject+Date(DD-MM-YYYY)":
-                                        SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), format);
+                                        SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + message.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ")").Replace(":", "-"), format);
                                         break;
                                     case "From+Subject+Date(YYYY-MM-DD)":
                                         SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-"), format);
                                         break;
                                     case "Date(DD-MM-YYYY)+From+Subject":
-                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ") " + sender + "-" + subject).Replace(":", "-"), format);
+                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ") " + sender + "-" + subject).Replace(":", "-"), format);
                                         break;
                                     case "Date(YYYY-MM-DD)+From+Subject":
-                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + subject).Replace(":", "-"), format);
+                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + "-" + subject).Replace(":", "-"), format);
                                         break;
                                     default:
                                         SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), format);

@@ -53,10 +53,10 @@ namespace BelveNia.Tests
         [InlineData("mhtml", "mail/Contacts/Ada Lovelace.mhtml", "Content-Type: text/html")]
         [InlineData("default", "mail/Contacts/Ada Lovelace.vcf", "FN:Ada Lovelace")]
         [InlineData("mbox", "mail.mbox", "From me@example.com ")]
-        [InlineData("whole", "mail.pst", "<Folder DisplayName=\"Calendar\"")]
-        public void WholeFileExportsToEachFormat(string format, string file, string content)
+        [InlineData("whole", "input.pst", "<Folder DisplayName=\"Calendar\"", "input.ost")]
+        public void WholeFileExportsToEachFormat(string format, string file, string content, string storage = "mail.ost")
         {
-            string dest = Storage.Run(Storage.Write(Storage.Mail), "all", format);
+            string dest = Storage.Run(Storage.Write(Storage.Mail, storage), "all", format);
 
             Storage.AssertWritten(dest, file, content);
         }

@@ -12,19 +12,23 @@ namespace BelveNia.Tests
         [Fact]
         public void NamingConventionsComposeSubjectSenderAndDate()
         {
-            MapiMessage msg = PersonalStorage.FromFile(Storage.Write("<Folder DisplayName='Inbox'>" + Storage.Note("Hi") + "</Folder>")).RootFolder.GetSubFolder("Inbox").GetContents()[0];
+            string file = Storage.Write("<Folder DisplayName='Inbox'>" + Storage.Note("Hi", "a@b") + "</Folder>");
+            MapiMessage msg = PersonalStorage.FromFile(file).RootFolder.GetSubFolder("Inbox").GetContents()[0];
             string d = msg.DeliveryTime.ToString("d").Replace('/', '-');
             string[] conventions =
             {
                 "Subject", "Subject+Date(YYYY-MM-DD)", "Subject+Date(DD-MM-YYYY)", "Date(YYYY-MM-DD)+Subject", "From+Subject+Date(DD-MM-YYYY)",
                 "From+Subject+Date(YYYY-MM-DD)", "Date(DD-MM-YYYY)+From+Subject", "Date(YYYY-MM-DD)+From+Subject", "typed freely",
             };
-
-            Assert.Equal(new[]
+            string[] expected =
             {
-                "Hi", "Hi (2026-03-02)", "Hi (" + d + ")", " (2026-03-02) Hi", "a@b-Hi (" + d + ")",
-                "a@b-Hi (2026-03-02)", " (" + d + ") a@b-Hi", " (2026-03-02) a@bHi", "Hi (" + d + ")",
-            }, conventions.Select(c => ExportProgress.MessageFileName(msg, "Hi", "a@b", c)));
+                "Hi", "Hi (2026-03-02)", "Hi (02-03-2026)", " (2026-03-02) Hi", "a@b-Hi (02-03-2026)",
+                "a@b-Hi (2026-03-02)", " (02-03-2026) a@b-Hi", " (2026-03-02) a@b-Hi", "Hi (" + d + ")",
+            };
+
+            Assert.Equal(expected, conventions.Select(c => ExportProgress.MessageFileName(msg, "Hi", "a@b", c)));
+            // ExtractDefault, the standard export, names its files by the same rules.
+            Assert.Equal(expected.Select(n => "mail/Inbox/" + n + ".msg"), conventions.Select(c => Storage.Files(Storage.Run(file, "all", "default", c)).Single()));
         }
 
         [Fact]

@@ -24,13 +24,13 @@ namespace BelveNia.Tests
         public static string Note(string subject, string sender = "ada@example.com", string body = "Body") =>
             "<Message MessageClass='IPM.Note' Subject='" + subject + "' SenderEmailAddress='" + sender + "' DeliveryTime='2026-03-02T09:15:00'>" + body + "</Message>";
 
-        /// <summary>A new folder holding mail.ost with the given folders under its root.</summary>
-        public static string Write(string folders)
+        /// <summary>A new folder holding the storage name (mail.ost) with the given folders under its root.</summary>
+        public static string Write(string folders, string name = "mail.ost")
         {
             string dir = Path.Combine(Path.GetTempPath(), "belvenia-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "mail.ost"), "<Folder DisplayName='Root'>" + folders + "</Folder>");
-            return Path.Combine(dir, "mail.ost");
+            File.WriteAllText(Path.Combine(dir, name), "<Folder DisplayName='Root'>" + folders + "</Folder>");
+            return Path.Combine(dir, name);
         }
 
         /// <summary>Program.Main on file, with the output in a new folder beside it, which it returns.</summary>
