@@ -935,39 +935,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                // These are the same naming rules as in ExtractFolder. In the
-                                // Subject case and three of the date cases, colons become a space
-                                // instead of '-'.
-                                switch (NammingConvention)
-                                {
-                                    case "Subject":
-                                        SaveAs(customMsg, a + "/" + (subject).Replace(":", "-"), format);
-                                        break;
-                                    case "Subject+Date(YYYY-MM-DD)":
-                                        SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", " "), format);
-                                        break;
-                                    case "Subject+Date(DD-MM-YYYY)":
-                                        SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ")").Replace(":", " "), format);
-                                        break;
-                                    case "Date(YYYY-MM-DD)+Subject":
-                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + subject).Replace(":", " "), format);
-                                        break;
-                                    case "From+Subject+Date(DD-MM-YYYY)":
-                                        SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + message.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ")").Replace(":", "-"), format);
-                                        break;
-                                    case "From+Subject+Date(YYYY-MM-DD)":
-                                        SaveAs(customMsg, a + "/" + (sender + "-" + subject + " (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-"), format);
-                                        break;
-                                    case "Date(DD-MM-YYYY)+From+Subject":
-                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + ") " + sender + "-" + subject).Replace(":", "-"), format);
-                                        break;
-                                    case "Date(YYYY-MM-DD)+From+Subject":
-                                        SaveAs(customMsg, a + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + sender + "-" + subject).Replace(":", "-"), format);
-                                        break;
-                                    default:
-                                        SaveAs(customMsg, a + "/" + (subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), format);
-                                        break;
-                                }
+                                SaveAs(customMsg, a + "/" + MessageFileName(message, subject, sender, NammingConvention), format);
 
                                 this.Invoke((MethodInvoker)delegate
                                 {
