@@ -1120,21 +1120,13 @@ namespace BelveNia
                     {
                         // Checked folders are added directly under the root of the new file, so
                         // the selected folders come out flat, not nested. When AddSubFolder
-                        // throws, the existing folder is used instead: "Deleted Items" is found by
-                        // name alone, and any other folder through SearchFolder on the new file.
+                        // throws, the folder of that name there, such as "Deleted Items" or an
+                        // earlier checked folder of the same name, is used instead.
                         folderInfo = pst.RootFolder.AddSubFolder(folderName);
                     }
                     catch (Exception)
                     {
-                        if (folderName == "Deleted Items")
-                        {
-                            folderInfo = pst.RootFolder.GetSubFolder(folderName);
-                        }
-                        else
-                        {
-                            SearchFolder(pst.RootFolder);
-                            folderInfo = Folder;
-                        }
+                        folderInfo = pst.RootFolder.GetSubFolder(folderName);
                     }
                     // Finds the source folder in the opened storage that the messages are copied
                     // from.
@@ -1224,10 +1216,9 @@ namespace BelveNia
                 }
                 catch (Exception)
                 {
-                    // If AddSubFolder throws, the folder is looked up in the output file by name
-                    // and id and reused.
-                    SearchFolder(pst.RootFolder);
-                    folderInfo = Folder;
+                    // If AddSubFolder throws, the folder of that name under parentFolder in the
+                    // output file, such as "Deleted Items", is reused.
+                    folderInfo = parentFolder.GetSubFolder(folderName);
                 }
 
                 // Finds the source folder the messages are copied from.
@@ -1312,8 +1303,7 @@ namespace BelveNia
                     }
                     catch (Exception)
                     {
-                        SearchFolder(pst.RootFolder);
-                        folderInfo = Folder;
+                        folderInfo = parentFolder.GetSubFolder(folderName);
                     }
 
                     SearchFolder(PST.RootFolder);

@@ -46,6 +46,22 @@ namespace BelveNia.Tests
             Assert.DoesNotContain(Storage.Files(dest), f => f.Contains("Sent Items"));
         }
 
+        [Fact]
+        public void FoldersWhoseNameIsTakenInTheNewFileKeepTheirMessages()
+        {
+            // A second checked "Inbox", and "Deleted Items", which every new file already holds.
+            string file = Storage.Write("<Folder DisplayName='Inbox'>" + Storage.Note("A") + "</Folder><Folder DisplayName='Archive'><Folder DisplayName='Inbox'>"
+                + Storage.Note("B") + "</Folder></Folder><Folder DisplayName='Deleted Items'>" + Storage.Note("D") + "</Folder>");
+            string source = File.ReadAllText(file);
+
+            FolderInfo selected = PersonalStorage.FromFile(Directory.GetFiles(Storage.Run(file, "selected", "pst"), "*.pst").Single()).RootFolder;
+            FolderInfo all = PersonalStorage.FromFile(Directory.GetFiles(Storage.Run(file, "all", "pst"), "*.pst").Single()).RootFolder;
+
+            Assert.Equal(2, selected.GetSubFolder("Inbox").ContentCount);
+            Assert.Equal(1, all.GetSubFolder("Deleted Items").ContentCount);
+            Assert.Equal(source, File.ReadAllText(file));
+        }
+
         [Theory]
         [InlineData("pst", @"mail\d+.*\.pst", "<Folder DisplayName=\"Projects\"")]
         [InlineData("msg", "mail/Sent Items/Re- Hello.msg", "\u00D0\u00CF\u0011\u00E0")]
