@@ -534,8 +534,8 @@ namespace BelveNia
                         ExportContacts(inFolder, p);
                     }
                 }
-                else
-                    return;
+                // The subfolders are walked once, here, and not again below.
+                return;
             }
 
             // This block of Code is For all Others Folder Calendar and Contact
@@ -615,8 +615,8 @@ namespace BelveNia
                         ExportCalendars(inFolder, p);
                     }
                 }
-                else
-                    return;
+                // The subfolders are walked once, here, and not again below.
+                return;
             }
 
             // This block of Code is For all Others Folder Calendar and Contact

@@ -24,9 +24,10 @@ namespace BelveNia.Tests
         [Fact]
         public void CalendarsBecomeICalendarFiles()
         {
-            string dest = Storage.Run(Storage.Write(Storage.Mail), "calendars", "default");
+            string file = Storage.Write(Storage.Mail.Replace(Storage.Appointment + "</Folder>", Storage.Appointment + "<Folder DisplayName='Team Calendar'>" + Storage.Appointment + "</Folder></Folder>"));
+            string dest = Storage.Run(file, "calendars", "default");
 
-            Assert.Equal(new[] { "mail/Calendar/Kick-off.ics" }, Storage.Files(dest));
+            Assert.Equal(new[] { "mail/Calendar/Kick-off.ics", "mail/Calendar/Team Calendar/Kick-off.ics" }, Storage.Files(dest));
             Assert.Contains("BEGIN:VEVENT\r\n", File.ReadAllText(Path.Combine(dest, "mail/Calendar/Kick-off.ics")));
         }
 
