@@ -1005,13 +1005,13 @@ namespace BelveNia
 
         /// <summary>
         /// The cast throws InvalidCastException when the item is not a contact, and the caller's
-        /// catch skips it. Nothing is numbered here, so contacts with the same display name map to
-        /// the same path, and a contact without a display name maps to ".vcf".
+        /// catch skips it. A contact without a display name maps to ".vcf", and a taken name gets
+        /// a number, so contacts of the same name are all kept.
         /// </summary>
         internal static void SaveContacts(MapiMessage message, string path)
         {
             MapiContact contact = (MapiContact)message.ToMapiMessageItem();
-            contact.Save(path + ToFileName(contact.NameInfo.DisplayName) + ".vcf", ContactSaveFormat.VCard);
+            contact.Save(AppendFileNumberIfExists(path + ToFileName(contact.NameInfo.DisplayName) + ".vcf", ".vcf"), ContactSaveFormat.VCard);
         }
 
         internal static void SaveCalendars(MapiMessage message, string path)

@@ -15,9 +15,10 @@ namespace BelveNia.Tests
         [Fact]
         public void ContactsBecomeVCards()
         {
-            string dest = Storage.Run(Storage.Write(Storage.Mail), "contacts", "default");
+            string file = Storage.Write(Storage.Mail.Replace(Storage.Contact, Storage.Contact + Storage.Contact + "<Folder DisplayName='Team Contacts'>" + Storage.Contact + "</Folder>"));
+            string dest = Storage.Run(file, "contacts", "default");
 
-            Assert.Equal(new[] { "mail/Contacts/Ada Lovelace.vcf" }, Storage.Files(dest));
+            Assert.Equal(new[] { "mail/Contacts/Ada Lovelace (1).vcf", "mail/Contacts/Ada Lovelace.vcf", "mail/Contacts/Team Contacts/Ada Lovelace.vcf" }, Storage.Files(dest));
             Assert.Contains("FN:Ada Lovelace\r\n", File.ReadAllText(Path.Combine(dest, "mail/Contacts/Ada Lovelace.vcf")));
         }
 
