@@ -87,6 +87,21 @@ namespace BelveNia
             this.Close();
         }
 
+        /// <summary>
+        /// Shows why the export failed and closes the dialog with Abort, not OK. The
+        /// ThreadAbortException of an Abort click is no failure, so it shows nothing.
+        /// </summary>
+        private void ExportFailed(Exception ex)
+        {
+            if (ex is ThreadAbortException)
+                return;
+            MessageBox.Show(ex.Message, "Message", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            this.Invoke((MethodInvoker)delegate
+            {
+                this.DialogResult = DialogResult.Abort;
+            });
+        }
+
         private void StartExportingThread()
         {
             int count = 0;
@@ -120,7 +135,17 @@ namespace BelveNia
             }
             else if (Option == "selected")
             {
-                this.ExportSelected();
+                // A failure that the export does not catch itself, such as a message that can't be
+                // copied for MBOX, is reported here instead of ending the program.
+                try
+                {
+                    this.ExportSelected();
+                }
+                catch (Exception ex)
+                {
+                    ExportFailed(ex);
+                    return;
+                }
 
                 this.Invoke((MethodInvoker)delegate
                 {
@@ -262,8 +287,8 @@ namespace BelveNia
                                 // steps. Convert.ToInt32 rounds a decimal to the nearest integer,
                                 // with ties going to even. A 2,500 MB file split at 1,000 MB gives
                                 // 2.5 and so 2, and a file under half a chunk gives 0. A SplitSize
-                                // of 0 throws DivideByZeroException, which the empty catch below
-                                // absorbs.
+                                // of 0 throws DivideByZeroException, which the catch below
+                                // reports.
                                 SplitCount = Convert.ToInt32((decimal)FileSize / (SplitSize * 1024 * 1024));
                                 // The handlers are attached before SplitInto so that chunk events
                                 // raised during the split update the bar. They stay attached to
@@ -284,11 +309,14 @@ namespace BelveNia
                             }
 
                         }
-                        catch (Exception)
-                        { }
+                        catch (Exception ex)
+                        {
+                            ExportFailed(ex);
+                            return;
+                        }
 
-                        // The bar is set to full whether the split succeeded or was absorbed by
-                        // the catch.
+                        // A failed split has been reported above, so the bar is set to full only
+                        // after a split that succeeded.
                         this.Invoke((MethodInvoker)delegate
                         {
                             this.ProgressExport.Value = this.ProgressExport.Maximum;
@@ -375,8 +403,8 @@ namespace BelveNia
                 });
                 try
                 {
-                    // Exceptions anywhere in this path are absorbed, so the dialog closes without
-                    // an error, and the intermediate PST stays next to the .mbox.
+                    // An exception anywhere in this path is reported, and the dialog closes
+                    // without OK. The intermediate PST stays next to the .mbox.
                     PersonalStorage pst = PersonalStorage.Create(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst",
                         Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                     ExportMbox(pst, PstTree.Nodes[0]);
@@ -388,7 +416,11 @@ namespace BelveNia
                         this.ProgressExport.Value = this.ProgressExport.Maximum;
                     });
                 }
-                catch (Exception) { }
+                catch (Exception ex)
+                {
+                    ExportFailed(ex);
+                    return;
+                }
             }
             else if (Format == "default")
             {
@@ -1485,8 +1517,8 @@ namespace BelveNia
                         }
                         else
                         {
-                            // An exception here is not caught in this method and ends the whole
-                            // MBOX export.
+                            // An exception here is not caught in this method. It ends the whole
+                            // MBOX export, and StartExportingThread or ExportAll reports it.
                             folder.AddMessage(message);
                             this.Invoke((MethodInvoker)delegate
                             {

@@ -91,6 +91,27 @@ namespace BelveNia.Tests
             Assert.True(parts.Length > 1);
             Assert.All(parts, p => Assert.True(new FileInfo(p).Length <= 0.002 * 1024 * 1024));
             Assert.Equal(12, parts.Sum(p => PersonalStorage.FromFile(p).RootFolder.GetSubFolder("Inbox").ContentCount));
+
+            // A size of 0 can't split: the error is shown, and the dialog does not close with OK.
+            bool reported = false;
+            Storage.WhenShown<Form>(f => f.Text == "Message", f => { reported = true; f.BeginInvoke((MethodInvoker)f.Close); });
+            Assert.NotEqual(DialogResult.OK, new ExportProgress(PersonalStorage.FromFile(file), new TreeView(), file, "Subject", dest, "all", "pst", true, 0m, "MB", false).ShowDialog());
+            Assert.True(reported);
+        }
+
+        [Fact]
+        public void MboxFailuresAreReported()
+        {
+            // The .mbox is written through MimeKit, which refuses a sender that is no mail address.
+            string file = Storage.Write("<Folder DisplayName='Inbox'>" + Storage.Note("Hello", "/O=EXCHANGELABS/OU=EXCHANGE ADMINISTRATIVE GROUP/CN=RECIPIENTS/CN=ADA") + "</Folder>");
+            int reported = 0;
+            foreach (string option in new[] { "selected", "all" })
+            {
+                Storage.WhenShown<Form>(f => f.Text == "Message", f => { reported++; f.BeginInvoke((MethodInvoker)f.Close); });
+                Storage.Run(file, option, "mbox");
+            }
+
+            Assert.Equal(2, reported);
         }
 
         [Fact]
