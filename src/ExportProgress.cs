@@ -231,13 +231,16 @@ namespace BelveNia
                     // MBOX output takes two steps. Checked folders are first copied into an
                     // intermediate PST in DestinationPath, and that whole file is then converted
                     // into one .mbox named after the source file.
-                    PersonalStorage pst2 = PersonalStorage.Create(DestinationPath + "/" + "Selected Folders" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst",
-                        Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
+                    using (PersonalStorage pst2 = PersonalStorage.Create(DestinationPath + "/" + "Selected Folders" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst",
+                        Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode))
+                    {
+                        ExportMbox(pst2, PstTree.Nodes[0]);
 
-                    ExportMbox(pst2, PstTree.Nodes[0]);
-
-                    MboxStorageWriter mbox = new MboxrdStorageWriter(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + ".mbox", false);
-                    MailboxConverter.ConvertPersonalStorageToMbox(pst2, mbox, null);
+                        using (MboxStorageWriter mbox = new MboxrdStorageWriter(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + ".mbox", false))
+                        {
+                            MailboxConverter.ConvertPersonalStorageToMbox(pst2, mbox, null);
+                        }
+                    }
 
                     break;
 
@@ -405,11 +408,15 @@ namespace BelveNia
                 {
                     // An exception anywhere in this path is reported, and the dialog closes
                     // without OK. The intermediate PST stays next to the .mbox.
-                    PersonalStorage pst = PersonalStorage.Create(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst",
-                        Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
-                    ExportMbox(pst, PstTree.Nodes[0]);
-                    MboxStorageWriter mbox = new MboxrdStorageWriter(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + ".mbox", false);
-                    MailboxConverter.ConvertPersonalStorageToMbox(pst, mbox, null);
+                    using (PersonalStorage pst = PersonalStorage.Create(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + ".pst",
+                        Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode))
+                    {
+                        ExportMbox(pst, PstTree.Nodes[0]);
+                        using (MboxStorageWriter mbox = new MboxrdStorageWriter(DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath) + ".mbox", false))
+                        {
+                            MailboxConverter.ConvertPersonalStorageToMbox(pst, mbox, null);
+                        }
+                    }
 
                     this.Invoke((MethodInvoker)delegate
                     {

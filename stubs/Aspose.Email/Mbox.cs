@@ -9,9 +9,14 @@ using Aspose.Email.Mail;
 
 namespace Aspose.Email.Formats.Mbox
 {
-    public abstract class MboxStorageWriter
+    public abstract class MboxStorageWriter : IDisposable
     {
         internal abstract void WriteMessage(MailMessage message);
+
+        /// <summary>Each message reaches the file as it is written, so nothing is left to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>
