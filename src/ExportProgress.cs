@@ -163,9 +163,9 @@ namespace BelveNia
 
         /// <summary>
         /// Depth-first search for the folder whose display name and entry id string both equal
-        /// folderName and folderId. Folder is assigned only on a match, so when nothing matches it
-        /// keeps its previous value. The last match wins, and a matched folder's own subfolders are
-        /// not searched.
+        /// folderName and folderId. Folder is assigned only on a match, so the callers set it to
+        /// null first, and it stays null when nothing matches. The last match wins, and a matched
+        /// folder's own subfolders are not searched.
         /// </summary>
         private void SearchFolder(FolderInfo folderInfo)
         {
@@ -1169,6 +1169,7 @@ namespace BelveNia
                     }
                     // Finds the source folder in the opened storage that the messages are copied
                     // from.
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1261,6 +1262,7 @@ namespace BelveNia
                 }
 
                 // Finds the source folder the messages are copied from.
+                Folder = null;
                 SearchFolder(PST.RootFolder);
                 this.Invoke((MethodInvoker)delegate
                 {
@@ -1345,6 +1347,7 @@ namespace BelveNia
                         folderInfo = parentFolder.GetSubFolder(folderName);
                     }
 
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1426,6 +1429,7 @@ namespace BelveNia
                     });
                     Directory.CreateDirectory(path);
 
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1457,6 +1461,7 @@ namespace BelveNia
                     });
                     Directory.CreateDirectory(path);
 
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1500,6 +1505,7 @@ namespace BelveNia
                     }
                     FolderInfo folder = pst.RootFolder.GetSubFolder(folderName);
 
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1564,6 +1570,7 @@ namespace BelveNia
                     });
                     Directory.CreateDirectory(path);
 
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
@@ -1595,6 +1602,7 @@ namespace BelveNia
                     });
                     Directory.CreateDirectory(path);
 
+                    Folder = null;
                     SearchFolder(PST.RootFolder);
                     this.Invoke((MethodInvoker)delegate
                     {
