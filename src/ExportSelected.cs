@@ -108,44 +108,44 @@ namespace BelveNia
                     {
                         // comboBoxNaming keeps the default DropDown style, so its Text may be
                         // typed freely rather than picked from the list.
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "pst");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "pst"))
+                            export.ShowDialog();
                     }
                     else if (radioButtonEmlx.Checked)
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "emlx");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "emlx"))
+                            export.ShowDialog();
                     }
                     else if (radioButtonRtf.Checked)
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "rtf");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "rtf"))
+                            export.ShowDialog();
                     }
                     else if (radioButtonHTML.Checked)
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "html");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "html"))
+                            export.ShowDialog();
                     }
                     else if (radioButtonMhtml.Checked)
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "mhtml");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "mhtml"))
+                            export.ShowDialog();
                     }
 
                     else if (radioButtonIcs.Checked)
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "ics");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "ics"))
+                            export.ShowDialog();
                     }
                     else if (radioButtonVcf.Checked)
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "vcf");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "vcf"))
+                            export.ShowDialog();
                     }
                     else
                     {
-                        ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "eml");
-                        export.ShowDialog();
+                        using (ExportSelectedMails export = new ExportSelectedMails(Messages, comboBoxNaming.Text, DestPath, "eml"))
+                            export.ShowDialog();
                     }
 
                     Close();
