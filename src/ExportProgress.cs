@@ -30,7 +30,7 @@ namespace BelveNia
         string DestinationPath;
         string Format;
         string OstFilePath;
-        string NammingConvention;
+        string NamingConvention;
         string Option;
         bool SplitOption;
         decimal SplitSize;
@@ -54,7 +54,7 @@ namespace BelveNia
             this.PST = PST;
             PstTree = tree;
             OstFilePath = ostFilePath;
-            NammingConvention = nameconvention;
+            NamingConvention = nameconvention;
             DestinationPath = path;
             Option = option;
             Format = format;
@@ -734,7 +734,7 @@ namespace BelveNia
                                 this.labelProgress.Text = "[ Exporting : " + folderInfo.DisplayName + " / " + subject + " ]";
                             });
 
-                            SaveAs(customMsg, a + "/" + MessageFileName(msg, subject, sender, NammingConvention), format);
+                            SaveAs(customMsg, a + "/" + MessageFileName(msg, subject, sender, NamingConvention), format);
 
                             this.Invoke((MethodInvoker)delegate
                             {
@@ -780,9 +780,9 @@ namespace BelveNia
         /// the culture's short date, with '/' turned into '-'. The outer Replace turns any colon
         /// left in the date into '-'.
         /// </summary>
-        internal static string MessageFileName(MapiMessage msg, string subject, string sender, string nammingConvention)
+        internal static string MessageFileName(MapiMessage msg, string subject, string sender, string namingConvention)
         {
-            switch (nammingConvention)
+            switch (namingConvention)
             {
                 case "Subject":
                     return subject;
@@ -974,7 +974,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SaveAs(customMsg, a + "/" + MessageFileName(message, subject, sender, NammingConvention), format);
+                                SaveAs(customMsg, a + "/" + MessageFileName(message, subject, sender, NamingConvention), format);
 
                                 this.Invoke((MethodInvoker)delegate
                                 {

@@ -15,7 +15,7 @@ namespace BelveNia
     public class ExportSelectedMails : Form
     {
         List<MapiMessage> Messages;
-        string NammingConvention;
+        string NamingConvention;
         string DestPath;
         string Format;
         Thread ExportingThread;
@@ -29,7 +29,7 @@ namespace BelveNia
         {
             InitializeComponent();
             Messages = messages;
-            NammingConvention = nameconvention;
+            NamingConvention = nameconvention;
             DestPath = destPath;
             Format = format;
         }
@@ -92,7 +92,7 @@ namespace BelveNia
                                 }
                             }
 
-                            string file = DestPath + ExportProgress.MessageFileName(message, subject, ExportProgress.ToFileName(message.SenderEmailAddress), NammingConvention);
+                            string file = DestPath + ExportProgress.MessageFileName(message, subject, ExportProgress.ToFileName(message.SenderEmailAddress), NamingConvention);
                             if (Format == "emlx")
                                 customMsg.Save(ExportProgress.AppendFileNumberIfExists(file + ".emlx", ".emlx"), SaveOptions.DefaultEmlx);
                             else
