@@ -36,7 +36,7 @@ namespace BelveNia
         decimal SplitSize;
         string SizeUnit;
         TLLInterface tlli = new TLLInterface();
-        internal static char[] ic = { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        internal static char[] invalidChars = { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
         /// <summary>
         /// The item count at the end of tree node text, so that "Inbox (12)" becomes "Inbox" and
         /// "Archive (old) (3)" becomes "Archive (old)". A text without a count stays as it is.
@@ -723,7 +723,7 @@ namespace BelveNia
                                 subject = "(no subject)";
                             else
                             {
-                                foreach (char cx in ic)
+                                foreach (char cx in invalidChars)
                                 {
                                     subject = subject.Replace(cx, '-');
                                 }
@@ -956,7 +956,7 @@ namespace BelveNia
                                 subject = "(no subject)";
                             else
                             {
-                                foreach (char cx in ic)
+                                foreach (char cx in invalidChars)
                                 {
                                     subject = subject.Replace(cx, '-');
                                 }
@@ -1065,7 +1065,7 @@ namespace BelveNia
             }
             else
             {
-                foreach (char cx in ic)
+                foreach (char cx in invalidChars)
                 {
                     subject = subject.Replace(cx, '-');
                 }

@@ -86,7 +86,7 @@ namespace BelveNia
                                 subject = "(no subject)";
                             else
                             {
-                                foreach (char cx in ExportProgress.ic)
+                                foreach (char cx in ExportProgress.invalidChars)
                                 {
                                     subject = subject.Replace(cx, '-');
                                 }
