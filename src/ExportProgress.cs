@@ -104,8 +104,6 @@ namespace BelveNia
 
         private void StartExportingThread()
         {
-            int count = 0;
-
             // Option chooses the export. Any other value lets the thread end without touching the
             // form.
             if (Option == "contacts")
@@ -292,7 +290,7 @@ namespace BelveNia
                                 // 2.5 and so 2, and a file under half a chunk gives 0. A SplitSize
                                 // of 0 throws DivideByZeroException, which the catch below
                                 // reports.
-                                SplitCount = Convert.ToInt32((decimal)FileSize / (SplitSize * 1024 * 1024));
+                                SplitCount = Convert.ToInt32(FileSize / (SplitSize * 1024 * 1024));
                                 // The handlers are attached before SplitInto so that chunk events
                                 // raised during the split update the bar. They stay attached to
                                 // PST afterwards.
@@ -305,7 +303,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SplitCount = Convert.ToInt32((decimal)FileSize / (SplitSize * 1024 * 1024 * 1024));
+                                SplitCount = Convert.ToInt32(FileSize / (SplitSize * 1024 * 1024 * 1024));
                                 PST.StorageProcessed += new Aspose.Email.Outlook.Pst.StorageProcessedEventHandler(PstSplit_OnStorageProcessed);
                                 PST.ItemMoved += new Aspose.Email.Outlook.Pst.ItemMovedEventHandler(PstSplit_OnItemMoved);
                                 PST.SplitInto((long)(SplitSize * 1024 * 1024 * 1024), DestinationPath + "/");
@@ -707,15 +705,14 @@ namespace BelveNia
                         }
                         else
                         {
-                            MapiMessage msg = message;
                             // The interpreter chosen by message class turns the MAPI item into the
                             // MailMessage that SaveAs writes.
-                            MailMessageInterpretor mi = MailMessageInterpretorFactory.Instance.GetIntepretor(msg.MessageClass);
-                            MailMessage customMsg = mi.Interpret(msg);
-                            string subject = msg.Subject;
+                            MailMessageInterpretor mi = MailMessageInterpretorFactory.Instance.GetIntepretor(message.MessageClass);
+                            MailMessage customMsg = mi.Interpret(message);
+                            string subject = message.Subject;
                             // ToFileName returns null unchanged. In C#, concatenating null gives
                             // an empty string, so names with a missing sender start with "-".
-                            string sender = ToFileName(msg.SenderEmailAddress);
+                            string sender = ToFileName(message.SenderEmailAddress);
 
                             // Empty or missing subjects share one fixed name, and
                             // AppendFileNumberIfExists numbers the repeats.
@@ -734,7 +731,7 @@ namespace BelveNia
                                 this.labelProgress.Text = "[ Exporting : " + folderInfo.DisplayName + " / " + subject + " ]";
                             });
 
-                            SaveAs(customMsg, a + "/" + MessageFileName(msg, subject, sender, NamingConvention), format);
+                            SaveAs(customMsg, a + "/" + MessageFileName(message, subject, sender, NamingConvention), format);
 
                             this.Invoke((MethodInvoker)delegate
                             {
@@ -1422,7 +1419,6 @@ namespace BelveNia
                     // must be set before each SearchFolder call.
                     folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
-                    string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
                     {
                         this.labelProgress.Text = "[ Creating Folder : " + folderName + " ]";
@@ -1454,7 +1450,6 @@ namespace BelveNia
                 {
                     folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
-                    string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
                     {
                         this.labelProgress.Text = "[ Creating Folder : " + folderName + " ]";
@@ -1563,7 +1558,6 @@ namespace BelveNia
                 {
                     folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
-                    string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
                     {
                         this.labelProgress.Text = "[ Creating Folder : " + folderName + " ]";
@@ -1595,7 +1589,6 @@ namespace BelveNia
                 {
                     folderName = itemCount.Replace(node.Text, "");
                     folderId = node.Tag.ToString();
-                    string dirPath = path + "/" + folderName;
                     this.Invoke((MethodInvoker)delegate
                     {
                         this.labelProgress.Text = "[ Creating Folder : " + folderName + " ]";
