@@ -1074,7 +1074,7 @@ namespace BelveNia
         private void ExportAllFoldersIntoPST(PersonalStorage pst, FolderInfo folderinfo, FolderInfo parentFolder)
         {
             int count = 0;
-            FolderInfo folderInfo = new FolderInfo();
+            FolderInfo folderInfo;
             folderName = folderinfo.DisplayName;
             folderId = folderinfo.EntryIdString;
             Folder = null;
@@ -1135,7 +1135,7 @@ namespace BelveNia
         private void ExportPst(PersonalStorage pst, TreeNode Node)
         {
 
-            FolderInfo folderInfo = new FolderInfo();
+            FolderInfo folderInfo;
             // Each call has its own try. A failure skips the rest of this folder's items and its
             // child nodes, but the parent's loop carries on with the siblings.
             try
@@ -1237,7 +1237,7 @@ namespace BelveNia
         /// </summary>
         private void ExportAllPst(PersonalStorage pst, TreeNode Node, FolderInfo parentFolder)
         {
-            FolderInfo folderInfo = new FolderInfo();
+            FolderInfo folderInfo;
             try
             {
                 int count = 0;
@@ -1325,7 +1325,7 @@ namespace BelveNia
 
             if (Node.Checked == true)
             {
-                FolderInfo folderInfo = new FolderInfo();
+                FolderInfo folderInfo;
                 try
                 {
                     int count = 0;

@@ -140,10 +140,6 @@ namespace Aspose.Email.Outlook.Pst
         readonly XElement element;
         readonly PersonalStorage storage;
 
-        public FolderInfo() : this(PersonalStorage.NewFolder(""), null)
-        {
-        }
-
         internal FolderInfo(XElement element, PersonalStorage storage)
         {
             this.element = element;
