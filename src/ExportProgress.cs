@@ -347,8 +347,8 @@ namespace BelveNia
                     this.labelProgress.Text = "[ Starting Export to MSG ....]";
                 });
 
-                string fdPath = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
-                Directory.CreateDirectory(fdPath);
+                string dir = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
+                Directory.CreateDirectory(dir);
                 foreach (FolderInfo inFolder in PST.RootFolder.GetSubFolders())
                 {
                     this.Invoke((MethodInvoker)delegate
@@ -356,7 +356,7 @@ namespace BelveNia
                         this.ProgressExport.Value = 10;
                         this.labelProgress.Text = "[ Exporting : " + inFolder.DisplayName + " ]";
                     });
-                    ExtractFolder(inFolder, "msg", fdPath);
+                    ExtractFolder(inFolder, "msg", dir);
                 }
 
                 this.Invoke((MethodInvoker)delegate
@@ -375,8 +375,8 @@ namespace BelveNia
                     this.labelProgress.Text = "[ Starting Export to EML ....]";
                 });
 
-                string f = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
-                Directory.CreateDirectory(f);
+                string dir = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
+                Directory.CreateDirectory(dir);
                 foreach (FolderInfo inFolder in PST.RootFolder.GetSubFolders())
                 {
                     this.Invoke((MethodInvoker)delegate
@@ -384,7 +384,7 @@ namespace BelveNia
                         this.ProgressExport.Value = 10;
                         this.labelProgress.Text = "[ Exporting : " + inFolder.DisplayName + " ]";
                     });
-                    ExtractFolder(inFolder, "eml", f);
+                    ExtractFolder(inFolder, "eml", dir);
                 }
 
                 this.Invoke((MethodInvoker)delegate
@@ -434,8 +434,8 @@ namespace BelveNia
                     this.ProgressExport.Value = 1;
                     this.labelProgress.Text = "[ Starting Export to Standard Format ....]";
                 });
-                string d = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
-                Directory.CreateDirectory(d);
+                string dir = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
+                Directory.CreateDirectory(dir);
                 foreach (FolderInfo inFolder in PST.RootFolder.GetSubFolders())
                 {
                     this.Invoke((MethodInvoker)delegate
@@ -443,7 +443,7 @@ namespace BelveNia
                         this.ProgressExport.Value = 1;
                         this.labelProgress.Text = "[ Exporting : " + inFolder.DisplayName + " ]";
                     });
-                    ExtractDefault(inFolder, "default", d);
+                    ExtractDefault(inFolder, "default", dir);
                 }
 
                 this.Invoke((MethodInvoker)delegate
@@ -461,8 +461,8 @@ namespace BelveNia
                     this.labelProgress.Text = "[ Starting Export to MHTML ....]";
                 });
 
-                string f = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
-                Directory.CreateDirectory(f);
+                string dir = DestinationPath + "/" + Path.GetFileNameWithoutExtension(OstFilePath);
+                Directory.CreateDirectory(dir);
                 foreach (FolderInfo inFolder in PST.RootFolder.GetSubFolders())
                 {
                     this.Invoke((MethodInvoker)delegate
@@ -470,7 +470,7 @@ namespace BelveNia
                         this.ProgressExport.Value = 10;
                         this.labelProgress.Text = "[ Exporting : " + inFolder.DisplayName + " ]";
                     });
-                    ExtractFolder(inFolder, "mhtml", f);
+                    ExtractFolder(inFolder, "mhtml", dir);
                 }
 
                 this.Invoke((MethodInvoker)delegate
@@ -509,8 +509,8 @@ namespace BelveNia
         private void ExportContacts(FolderInfo folderInfo, string path)
         {
             int count = 0;
-            string p = path + "/" + ToFileName(folderInfo.DisplayName);
-            Directory.CreateDirectory(p);
+            string folderPath = path + "/" + ToFileName(folderInfo.DisplayName);
+            Directory.CreateDirectory(folderPath);
 
             this.Invoke((MethodInvoker)delegate
             {
@@ -547,7 +547,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SaveContacts(message, p + "/");
+                                SaveContacts(message, folderPath + "/");
                                 this.Invoke((MethodInvoker)delegate
                                 {
                                     if (this.ProgressExport.Value < this.ProgressExport.Maximum)
@@ -568,7 +568,7 @@ namespace BelveNia
                 {
                     foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                     {
-                        ExportContacts(inFolder, p);
+                        ExportContacts(inFolder, folderPath);
                     }
                 }
                 // The subfolders are walked once, here, and not again below.
@@ -580,7 +580,7 @@ namespace BelveNia
             {
                 foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                 {
-                    ExportContacts(inFolder, p);
+                    ExportContacts(inFolder, folderPath);
                 }
             }
         }
@@ -592,8 +592,8 @@ namespace BelveNia
         private void ExportCalendars(FolderInfo folderInfo, string path)
         {
             int count = 0;
-            string p = path + "/" + ToFileName(folderInfo.DisplayName);
-            Directory.CreateDirectory(p);
+            string folderPath = path + "/" + ToFileName(folderInfo.DisplayName);
+            Directory.CreateDirectory(folderPath);
 
             this.Invoke((MethodInvoker)delegate
             {
@@ -628,7 +628,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SaveCalendars(message, p + "/");
+                                SaveCalendars(message, folderPath + "/");
                                 this.Invoke((MethodInvoker)delegate
                                 {
                                     if (this.ProgressExport.Value < this.ProgressExport.Maximum)
@@ -649,7 +649,7 @@ namespace BelveNia
                 {
                     foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                     {
-                        ExportCalendars(inFolder, p);
+                        ExportCalendars(inFolder, folderPath);
                     }
                 }
                 // The subfolders are walked once, here, and not again below.
@@ -661,7 +661,7 @@ namespace BelveNia
             {
                 foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                 {
-                    ExportCalendars(inFolder, p);
+                    ExportCalendars(inFolder, folderPath);
                 }
             }
         }
@@ -669,12 +669,12 @@ namespace BelveNia
         private void ExtractFolder(FolderInfo folderInfo, string format, string path)
         {
             int count = 0;
-            string a = path + "/" + ToFileName(folderInfo.DisplayName);
+            string folderPath = path + "/" + ToFileName(folderInfo.DisplayName);
             this.Invoke((MethodInvoker)delegate
             {
                 this.labelProgress.Text = "[ Creating Folder : " + folderInfo.DisplayName + " ]";
             });
-            Directory.CreateDirectory(a);
+            Directory.CreateDirectory(folderPath);
 
             // An empty folder still gets its directory, and its subfolders are still visited.
             if (folderInfo.ContentCount > 0)
@@ -731,7 +731,7 @@ namespace BelveNia
                                 this.labelProgress.Text = "[ Exporting : " + folderInfo.DisplayName + " / " + subject + " ]";
                             });
 
-                            SaveAs(customMsg, a + "/" + MessageFileName(message, subject, sender, NamingConvention), format);
+                            SaveAs(customMsg, folderPath + "/" + MessageFileName(message, subject, sender, NamingConvention), format);
 
                             this.Invoke((MethodInvoker)delegate
                             {
@@ -764,7 +764,7 @@ namespace BelveNia
             {
                 foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                 {
-                    ExtractFolder(inFolder, format, a);
+                    ExtractFolder(inFolder, format, folderPath);
                 }
             }
         }
@@ -810,7 +810,7 @@ namespace BelveNia
         private void ExtractDefault(FolderInfo folderInfo, string format, string path)
         {
             int count = 0;
-            string a = path + "/" + ToFileName(folderInfo.DisplayName);
+            string folderPath = path + "/" + ToFileName(folderInfo.DisplayName);
             this.Invoke((MethodInvoker)delegate
             {
                 if (Demo == true)
@@ -822,7 +822,7 @@ namespace BelveNia
 
                 this.labelProgress.Text = "[ Creating Folder : " + folderInfo.DisplayName + " ]";
             });
-            Directory.CreateDirectory(a);
+            Directory.CreateDirectory(folderPath);
 
             if (folderInfo.DisplayName == "Contacts" || folderInfo.DisplayName.Contains("Contacts"))
             {
@@ -848,7 +848,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SaveContacts(message, a + "/");
+                                SaveContacts(message, folderPath + "/");
                                 this.Invoke((MethodInvoker)delegate
                                 {
                                     if (this.ProgressExport.Value < this.ProgressExport.Maximum)
@@ -874,7 +874,7 @@ namespace BelveNia
                 {
                     foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                     {
-                        ExtractDefault(inFolder, format, a);
+                        ExtractDefault(inFolder, format, folderPath);
                     }
                 }
                 else
@@ -904,7 +904,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SaveCalendars(message, a + "/");
+                                SaveCalendars(message, folderPath + "/");
                                 count++;
 
                             }
@@ -924,7 +924,7 @@ namespace BelveNia
                 {
                     foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                     {
-                        ExtractDefault(inFolder, format, a);
+                        ExtractDefault(inFolder, format, folderPath);
                     }
                 }
                 else
@@ -971,7 +971,7 @@ namespace BelveNia
                             }
                             else
                             {
-                                SaveAs(customMsg, a + "/" + MessageFileName(message, subject, sender, NamingConvention), format);
+                                SaveAs(customMsg, folderPath + "/" + MessageFileName(message, subject, sender, NamingConvention), format);
 
                                 this.Invoke((MethodInvoker)delegate
                                 {
@@ -998,7 +998,7 @@ namespace BelveNia
                 {
                     foreach (FolderInfo inFolder in folderInfo.GetSubFolders())
                     {
-                        ExtractDefault(inFolder, format, a);
+                        ExtractDefault(inFolder, format, folderPath);
                     }
                 }
                 else
