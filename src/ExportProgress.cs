@@ -1071,12 +1071,12 @@ namespace BelveNia
             calendar.Save(AppendFileNumberIfExists(path + subject + ".ics", ".ics"), AppointmentSaveFormat.Ics);
         }
 
-        private void ExportAllFoldersIntoPST(PersonalStorage pst, FolderInfo folderinfo, FolderInfo parentFolder)
+        private void ExportAllFoldersIntoPST(PersonalStorage pst, FolderInfo sourceFolder, FolderInfo parentFolder)
         {
             int count = 0;
             FolderInfo folderInfo;
-            folderName = folderinfo.DisplayName;
-            folderId = folderinfo.EntryIdString;
+            folderName = sourceFolder.DisplayName;
+            folderId = sourceFolder.EntryIdString;
             Folder = null;
             SearchFolder(pst.RootFolder);
             this.Invoke((MethodInvoker)delegate
@@ -1122,9 +1122,9 @@ namespace BelveNia
                     }
                 }
                 count = 0;
-                if (folderinfo.HasSubFolders)
+                if (sourceFolder.HasSubFolders)
                 {
-                    foreach (FolderInfo inFolder in folderinfo.EnumerateFolders())
+                    foreach (FolderInfo inFolder in sourceFolder.EnumerateFolders())
                     {
                         ExportAllFoldersIntoPST(pst, inFolder, folderInfo);
                     }
@@ -1676,15 +1676,15 @@ namespace BelveNia
                 // continues from 1, giving "Report (2).msg" rather than "Report (1) (1).msg".
                 Regex re = new Regex(@"\(([0-9]+)\)$");
                 Match match = re.Match(fn);
-                string tempChar = " ";
+                string separator = " ";
                 if (match.Success)
                 {
-                    tempChar = string.Empty;
-                    string nu = match.Groups[1].Captures[0].Value;
+                    separator = string.Empty;
+                    string number = match.Groups[1].Captures[0].Value;
                     // int.Parse throws OverflowException for a digit run beyond Int32 range. The
                     // callers' catch blocks then skip that item.
-                    i = int.Parse(nu);
-                    fn = fn.Replace("(" + nu + ")", "");
+                    i = int.Parse(number);
+                    fn = fn.Replace("(" + number + ")", "");
                 }
 
                 do
@@ -1692,7 +1692,7 @@ namespace BelveNia
                     i++;
                     // The name is built as name, separator, "(n)", extension. The separator is a
                     // space unless the name already ended with a number, whose space was kept.
-                    file = Path.Combine(dir, string.Format("{0}{3}({1}){2}", fn, i, ex, tempChar));
+                    file = Path.Combine(dir, string.Format("{0}{3}({1}){2}", fn, i, ex, separator));
                 } while (File.Exists(file));
             }
 
